@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class MoneyLabel : MonoBehaviour 
+{
+	[SerializeField] tk2dTextMesh text;
+	
+	void FixedUpdate()
+	{
+		// Re-read every physics step so the label follows the token balance.
+		int tokens = SocialGlobalVar.tokens;
+		text.text = "$" + tokens;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TokenRefiller : MonoBehaviour {
+	
+	private System.DateTime lastTokenRefillTime;
+
+	// Use this for initialization
+	private void Start () {
+		
+	}
+}
