@@ -302,7 +302,7 @@ public class GunStatistics : MonoBehaviour
     {
         switch (item)
         {
-            case ItemType.AMMO:
+            case ItemType.MEDKIT:
                 return Item_MagazinePackCost;
             case ItemType.BERSERK:
                 return Item_SlowTimeCost;

@@ -11,7 +11,7 @@ public class ItemCount : MonoBehaviour
 	void FixedUpdate()
 	{
 		int count = 0;
-		if (itemType == ItemType.HP) {
+		if (itemType == ItemType.MEDKIT) {
 			count = PlayerDetails.Instance.GetItem_Health();
 		}
 		else if (itemType == ItemType.BERSERK) {

@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public enum MENUTAB
 {
-	GUN, ITEM, CASH
+	GUN, ITEM, CASH, NONE
 }

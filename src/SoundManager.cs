@@ -43,7 +43,7 @@ public class SoundManager : MonoBehaviour
 		audio.pitch = Time.timeScale;
 	}
 	
-	public void PlaySound(string soundName, float vol)
+	public void PlaySound(string soundName, float vol = 1f)
 	{
 		audio.PlayOneShot((AudioClip) sounds[soundName], vol);
 	}

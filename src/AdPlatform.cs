@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum AdPlatform
+{
+	NONE, CB, PH, HZ, UA
+}

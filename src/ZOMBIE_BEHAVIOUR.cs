@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum ZOMBIE_BEHAVIOUR
+{
+	STATIONARY, AIMLESS, AGGRESSIVE
+}
