@@ -83,9 +83,10 @@ public static class Scenes
                           "screens", new[] { gunPage, itemPage, cashPage });
 
         // tabs, with the box that slides under the chosen one
-        ButtonPresser2 gunBtn = Presser(Build.Button("gunBtn", null, -450f, 270f, 140f, 50f, "GUNS"), "UI_Butten_20");
-        ButtonPresser2 itemBtn = Presser(Build.Button("itemBtn", null, -300f, 270f, 140f, 50f, "ITEMS"), "UI_Butten_20");
-        ButtonPresser2 cashBtn = Presser(Build.Button("cashBtn", null, -150f, 270f, 140f, 50f, "CASH"), "UI_Butten_20");
+        // the tab labels keep the colours ShopController gives them, not the press look's
+        ButtonPresser2 gunBtn = Presser(Build.Button("gunBtn", null, -450f, 270f, 140f, 50f, "GUNS"), "UI_Butten_20", true);
+        ButtonPresser2 itemBtn = Presser(Build.Button("itemBtn", null, -300f, 270f, 140f, 50f, "ITEMS"), "UI_Butten_20", true);
+        ButtonPresser2 cashBtn = Presser(Build.Button("cashBtn", null, -150f, 270f, 140f, 50f, "CASH"), "UI_Butten_20", true);
         GameObject tabBox = Build.Obj("navBox", null, -450f, 270f, 1f);
         Build.Add<tk2dSprite>(tabBox, "_spriteName", "tabBox");
         Build.Add<NavBox>(tabBox, "posTransform", new[] { Marker("tabPos0", -450f, 270f), Marker("tabPos1", -300f, 270f), Marker("tabPos2", -150f, 270f) },
@@ -198,9 +199,9 @@ public static class Scenes
         return Build.Obj(name, null, x, y, -1f).transform;
     }
 
-    static ButtonPresser2 Presser(GameObject button, string sound)
+    static ButtonPresser2 Presser(GameObject button, string sound, bool ignoreText = false)
     {
-        return Build.Add<ButtonPresser2>(button, "sound", sound);
+        return Build.Add<ButtonPresser2>(button, "sound", sound, "ignoreText", ignoreText);
     }
 
     // ---- game ----
@@ -269,6 +270,9 @@ public static class Scenes
         GameObject zoom = Build.Button("zoomBtn", track.transform, 0f, 0f, 90f, 60f);
         Build.Add<ButtonPresserSlider>(zoom, "uiCamera", ui, "top", 243f, "bottom", 0f);
         tk2dTextMesh zoomAmtLabel = Build.Label("zoomAmtLabel", hud.transform, -400f, -280f, "1x");
+        // the HUD buttons rest dimmed, as GameController.BerserkEnd leaves the power button, and light up while pressed
+        foreach (GameObject b in new[] { fire, reload, health, power, zoom })
+            b.GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, 0.4117647f);
 
         GameObject headShot = Build.Label("headShotSprite", hud.transform, 0f, 150f, "HEADSHOT!").gameObject;
         Pulser pulser = Build.Add<Pulser>(headShot, "sprite", Build.Add<tk2dSprite>(headShot, "_spriteName", "headshot"),

@@ -13,6 +13,7 @@ public class Gun : MonoBehaviour {
 	[SerializeField] float reloadTime = 1.5f;
 	[SerializeField] string shotSound = "";
 	[SerializeField] float hitForce = 10f;
+	[SerializeField] float recoilKick = 0.1f; // aim per unit of recoil: half a degree at the FPS controller's 5 degrees per unit
 
 	public int ClipSize;
 	public int AmmoIn;
@@ -52,7 +53,7 @@ public class Gun : MonoBehaviour {
 		bullet.Damage = (int)damage;
 		bullet.HitForce = hitForce;
 
-		fpsController.Aim(new Vector2(0f, recoil));
+		fpsController.Aim(new Vector2(0f, recoil * recoilKick));
 		if (!string.IsNullOrEmpty(shotSound)) {
 			SoundManager.Instance.PlaySound(shotSound);
 		}

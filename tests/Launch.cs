@@ -39,7 +39,7 @@ public sealed class Launch : IDisposable
     /// <summary>The same device launched again: its saved data kept.</summary>
     public Launch Again()
     {
-        Console.SetOut(console);
+        Dispose();
         return new Launch(null, DataPath);
     }
 
@@ -66,8 +66,14 @@ public sealed class Launch : IDisposable
         return condition();
     }
 
+    /// <summary>Lets the sign-in, which answers on a task thread, settle first, so that its answer doesn't reach the next launch.</summary>
     public void Dispose()
     {
+        Soomla.Store.Example.AnonymousLogin login = null;
+        foreach (GameObject go in Host.Objects)
+            login = login ?? go.GetComponent<Soomla.Store.Example.AnonymousLogin>();
+        System.Threading.SpinWait.SpinUntil(() => login == null || Field(login, "_loginManager") == null
+            || SocialGlobalVar.isLoggedIn || (bool)Field(login, "forceLogin"), 1000);
         Console.SetOut(console);
     }
 

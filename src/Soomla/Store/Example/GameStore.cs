@@ -154,7 +154,7 @@ public class GameStore : MonoBehaviour {
 		if(item.ItemId.Equals(IAP.TOKEN_MED.ItemId)){
             if(SocialPlayerDetails.Instance.IsBundleUnlocked(CashBundleType.PACK2) == false){
                 SocialPlayerDetails.Instance.SetBundleUnlocked(CashBundleType.PACK2);
-                GiveToken(GlobalVar.aimControls? SocialGlobalVar.noAdsPack1Rewarda: SocialGlobalVar.noAdsPack2Rewardn);
+                GiveToken(GlobalVar.aimControls? SocialGlobalVar.noAdsPack1Rewarda: SocialGlobalVar.noAdsPack1Rewardn);
 
                 GA.API.Business.NewEvent("Combo Bundle 1", "USD", GlobalVar.aimControls? SocialGlobalVar.noAdsRealPack1a: SocialGlobalVar.noAdsRealPack1n );
 

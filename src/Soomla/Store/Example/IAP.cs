@@ -26,7 +26,7 @@ namespace Soomla.Store.Example
 			new PurchaseWithMarket(TOKEN_LOW_ID,GlobalVar.aimControls? SocialGlobalVar.buyCoinsRealCosta: SocialGlobalVar.buyCoinsRealCostn)
 		);
 		public static NonConsumableItem TOKEN_MED = new NonConsumableItem(
-            "Combo Bundle 1", "Receive $" + (GlobalVar.aimControls? SocialGlobalVar.noAdsPack1Rewarda: SocialGlobalVar.noAdsPack2Rewardn) + " instantly, and remove ads", TOKEN_MED_ID,
+            "Combo Bundle 1", "Receive $" + (GlobalVar.aimControls? SocialGlobalVar.noAdsPack1Rewarda: SocialGlobalVar.noAdsPack1Rewardn) + " instantly, and remove ads", TOKEN_MED_ID,
             new PurchaseWithMarket(TOKEN_MED_ID,GlobalVar.aimControls? SocialGlobalVar.noAdsRealPack1a: SocialGlobalVar.noAdsRealPack1n)
 		);
 		public static NonConsumableItem TOKEN_HIGH = new NonConsumableItem(
