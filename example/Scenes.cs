@@ -217,7 +217,6 @@ public static class Scenes
         GameObject player = Build.Obj("Player", null, 0f, 0f);
         player.tag = "Player";
         GameObject fps = Build.Obj("FPSCamera", player.transform, 0f, 1.6f);
-        fps.tag = "MainCamera";
         Camera fpsCamera = Build.Add<Camera>(fps, "fieldOfView", 60f);
         FPSController controller = Build.Add<FPSController>(fps);
         GameObject bullet = Build.Prefab("bulletPrefab");

@@ -80,13 +80,7 @@ public sealed class Launch : IDisposable
     /// <summary>A private field of a game object's component, for what the screen doesn't print.</summary>
     public static object Field(object target, string name)
     {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-                return f.GetValue(target);
-        }
-        throw new ArgumentException(name);
+        return Build.Field(target, name).GetValue(target);
     }
 
     static void FreshProcess()

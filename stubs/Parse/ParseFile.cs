@@ -19,12 +19,6 @@ namespace Parse
             this.data = data;
         }
 
-        internal ParseFile(string name, Uri url)
-        {
-            Name = name;
-            this.url = url;
-        }
-
         public Uri Url
         {
             get { return url; }
@@ -32,10 +26,6 @@ namespace Parse
 
         public Task SaveAsync()
         {
-            if (data == null)
-            {
-                return Task.FromException(new InvalidOperationException("Parse: ParseFile '" + Name + "' has no data"));
-            }
             try
             {
                 string path = Path.Combine(Application.persistentDataPath,

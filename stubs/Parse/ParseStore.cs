@@ -1,7 +1,7 @@
 // Stand-in for the Parse backend's storage: saved objects kept as plain text files in
 // Application.persistentDataPath (parse_users.txt for users, parse_objects.txt for other objects),
 // one object a line: "className<TAB>objectId<TAB>key=value<TAB>...", values typed by a prefix
-// (s: string, i: int, l: long, d: double, b: bool, f: file "name|url", n: null) and escaped.
+// (s: string, i: int, f: file "name|url") and escaped.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -60,17 +60,6 @@ namespace Parse
         /// <summary>The saved user with this username, or null.</summary>
         public static ParseUser FindUser(string username)
         {
-            return FindUser(o => username != null && username.Equals(o.GetValue("username")));
-        }
-
-        /// <summary>The saved user with this object id, or null.</summary>
-        public static ParseUser FindUserById(string objectId)
-        {
-            return FindUser(o => o.ObjectId == objectId);
-        }
-
-        static ParseUser FindUser(Predicate<ParseObject> match)
-        {
             lock (Lock)
             {
                 string path = FilePath(ParseUser.UserClassName);
@@ -81,42 +70,12 @@ namespace Parse
                 foreach (string line in File.ReadAllLines(path))
                 {
                     ParseUser user = new ParseUser();
-                    if (Decode(line, user) && match(user))
+                    if (Decode(line, user) && username != null && username.Equals(user.GetValue("username")))
                     {
                         return user;
                     }
                 }
                 return null;
-            }
-        }
-
-        // --- the current user's session (the id of the logged-in user, kept across launches) ---
-
-        static string SessionPath
-        {
-            get { return Path.Combine(Application.persistentDataPath, "parse_session.txt"); }
-        }
-
-        public static string LoadSession()
-        {
-            lock (Lock)
-            {
-                return File.Exists(SessionPath) ? File.ReadAllText(SessionPath).Trim() : "";
-            }
-        }
-
-        public static void SaveSession(string objectId)
-        {
-            lock (Lock)
-            {
-                if (objectId == null)
-                {
-                    File.Delete(SessionPath);
-                }
-                else
-                {
-                    File.WriteAllText(SessionPath, objectId);
-                }
             }
         }
 
@@ -155,13 +114,7 @@ namespace Parse
         static string EncodeValue(object value)
         {
             CultureInfo inv = CultureInfo.InvariantCulture;
-            if (value == null) return "n:";
-            if (value is string) return "s:" + value;
             if (value is int) return "i:" + ((int)value).ToString(inv);
-            if (value is long) return "l:" + ((long)value).ToString(inv);
-            if (value is float) return "d:" + ((double)(float)value).ToString("R", inv);
-            if (value is double) return "d:" + ((double)value).ToString("R", inv);
-            if (value is bool) return "b:" + ((bool)value ? "true" : "false");
             if (value is ParseFile)
             {
                 ParseFile file = (ParseFile)value;
@@ -172,21 +125,8 @@ namespace Parse
 
         static object DecodeValue(string text)
         {
-            CultureInfo inv = CultureInfo.InvariantCulture;
             string body = text.Length >= 2 ? text.Substring(2) : "";
-            switch (text.Length >= 2 ? text.Substring(0, 2) : "")
-            {
-                case "n:": return null;
-                case "i:": return int.Parse(body, inv);
-                case "l:": return long.Parse(body, inv);
-                case "d:": return double.Parse(body, inv);
-                case "b:": return body == "true";
-                case "f:":
-                    int bar = body.LastIndexOf('|');
-                    string url = body.Substring(bar + 1);
-                    return new ParseFile(body.Substring(0, bar), url.Length == 0 ? null : new Uri(url));
-                default: return body;
-            }
+            return text.StartsWith("i:") ? int.Parse(body, CultureInfo.InvariantCulture) : body;
         }
 
         // Keeps tabs, new lines and '=' out of a field.

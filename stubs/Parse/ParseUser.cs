@@ -1,6 +1,5 @@
 // Stand-in for the Parse SDK's ParseUser: sign-up, log-in against the users saved in the device's
-// data folder (see ParseStore), and the current user, whose session is kept across launches. Tasks
-// complete at once; an unknown user, a wrong password or a taken name faults the task.
+// data folder (see ParseStore), and the current user. Tasks complete at once; an unknown user, a wrong password or a taken name faults the task.
 using System;
 using System.Threading.Tasks;
 
@@ -11,7 +10,6 @@ namespace Parse
         internal const string UserClassName = "_User";
 
         static ParseUser currentUser;
-        static bool sessionLoaded;
 
         public ParseUser() : base(UserClassName)
         {
@@ -31,28 +29,12 @@ namespace Parse
 
         public static ParseUser CurrentUser
         {
-            get
-            {
-                if (!sessionLoaded)
-                {
-                    sessionLoaded = true;
-                    string id = ParseStore.LoadSession();
-                    currentUser = id.Length > 0 ? ParseStore.FindUserById(id) : null;
-                }
-                return currentUser;
-            }
-        }
-
-        static void SetCurrentUser(ParseUser user)
-        {
-            currentUser = user;
-            sessionLoaded = true;
-            ParseStore.SaveSession(user == null ? null : user.ObjectId);
+            get { return currentUser; }
         }
 
         public static void LogOut()
         {
-            SetCurrentUser(null);
+            currentUser = null;
         }
 
         public static Task<ParseUser> LogInAsync(string username, string password)
@@ -66,7 +48,7 @@ namespace Parse
             {
                 return Task.FromException<ParseUser>(new Exception("Parse: wrong password for '" + username + "'"));
             }
-            SetCurrentUser(user);
+            currentUser = user;
             return Task.FromResult(user);
         }
 
@@ -81,7 +63,7 @@ namespace Parse
                 return Task.FromException(new Exception("Parse: username '" + Username + "' is already taken"));
             }
             ParseStore.Save(this);
-            SetCurrentUser(this);
+            currentUser = this;
             return Task.CompletedTask;
         }
     }

@@ -35,14 +35,7 @@ namespace Soomla.Store
 
         public static void TakeItem(string itemId, int amount)
         {
-            VirtualItem item = SoomlaStore.GetItem(itemId);
-            if (item is VirtualCurrencyPack)
-            {
-                VirtualCurrencyPack pack = (VirtualCurrencyPack)item;
-                TakeItem(pack.CurrencyItemId, pack.CurrencyAmount * amount);
-                return;
-            }
-
+            SoomlaStore.GetItem(itemId);
             Dictionary<string, int> balances = Load();
             balances[itemId] = Math.Max(0, Balance(balances, itemId) - amount);
             Save(balances);

@@ -63,8 +63,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool IsPaused { get { return paused; } }
-
         public static void RegisterScene(string name, Action build) { Scenes[name] = build; }
 
         public static void LoadScene(string name) { Load(name); }

@@ -13,17 +13,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public bool orthographic;
 
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject go in Host.Objects)
-                    if (go.tag == "MainCamera" && go.activeInHierarchy && go.GetComponent<Camera>() != null)
-                        return go.GetComponent<Camera>();
-                return null;
-            }
-        }
-
         float TanHalf { get { return (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f); } }
         float Aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -144,16 +133,6 @@ namespace UnityEngine
             }
         }
 
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            List<AnimationClip> list = new List<AnimationClip>(clips ?? new AnimationClip[0]);
-            list.Add(clip);
-            clips = list.ToArray();
-            States[newName] = new AnimationState { clip = clip, name = newName };
-        }
-
-        public bool isPlaying { get { return current != null; } }
-
         public bool IsPlaying(string name) { return current != null && current.name == name; }
 
         public bool Play(string name) { return Begin(name); }
@@ -227,15 +206,6 @@ namespace UnityEngine
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 
         public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
-
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
-            return pixels[y * width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
 
         public bool Resize(int width, int height)
         {

@@ -251,8 +251,6 @@ namespace UnityEngine
             if (routine != null)
                 Host.StopCoroutines(this, null, routine);
         }
-
-        public void StopAllCoroutines() { Host.StopCoroutines(this, null, null); }
     }
 
     public class YieldInstruction { }

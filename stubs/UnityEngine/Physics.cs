@@ -13,10 +13,9 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 
         /// <summary>The distance along a unit ray to where it enters the collider; a ray starting inside finds nothing.</summary>
-        internal virtual bool Cast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        internal virtual bool Cast(Vector3 origin, Vector3 dir, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             return false;
         }
     }
@@ -26,10 +25,9 @@ namespace UnityEngine
         public Vector3 center;
         public float radius = 0.5f;
 
-        internal override bool Cast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        internal override bool Cast(Vector3 origin, Vector3 dir, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             Vector3 s = transform.lossyScale;
             float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
             Vector3 c = transform.TransformPoint(center);
@@ -41,10 +39,7 @@ namespace UnityEngine
             if (disc < 0f)
                 return false;
             distance = -b - (float)Math.Sqrt(disc);
-            if (distance < 0f)
-                return false;
-            normal = (origin + dir * distance - c).normalized;
-            return true;
+            return distance >= 0f;
         }
     }
 
@@ -53,15 +48,13 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        internal override bool Cast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        internal override bool Cast(Vector3 origin, Vector3 dir, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             Vector3 o = transform.InverseTransformPoint(origin) - center;
             Vector3 d = transform.InverseTransformPoint(origin + dir) - center - o;
             float[] ro = { o.x, o.y, o.z }, rd = { d.x, d.y, d.z }, half = { size.x / 2f, size.y / 2f, size.z / 2f };
             float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-            int axis = -1;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(rd[i]) < 1e-9f)
@@ -72,17 +65,11 @@ namespace UnityEngine
                 }
                 float t1 = (-half[i] - ro[i]) / rd[i], t2 = (half[i] - ro[i]) / rd[i];
                 if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-                if (t1 > enter) { enter = t1; axis = i; }
+                enter = Math.Max(enter, t1);
                 exit = Math.Min(exit, t2);
             }
-            if (enter > exit || enter < 0f || axis < 0)
-                return false;
             distance = enter;
-            Vector3 n = Vector3.zero;
-            float sign = rd[axis] > 0f ? -1f : 1f;
-            if (axis == 0) n.x = sign; else if (axis == 1) n.y = sign; else n.z = sign;
-            normal = transform.TransformDirection(n);
-            return true;
+            return enter <= exit && enter >= 0f;
         }
     }
 
@@ -90,7 +77,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
         public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
@@ -120,12 +106,11 @@ namespace UnityEngine
                 {
                     Collider col = c as Collider;
                     float d;
-                    Vector3 n;
-                    if (col == null || !col.enabled || !col.Cast(origin, dir, out d, out n) || d > best)
+                    if (col == null || !col.enabled || !col.Cast(origin, dir, out d) || d > best)
                         continue;
                     best = d;
                     found = true;
-                    hitInfo = new RaycastHit { collider = col, distance = d, point = origin + dir * d, normal = n };
+                    hitInfo = new RaycastHit { collider = col, distance = d, point = origin + dir * d };
                 }
             }
             return found;
@@ -143,7 +128,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1f, 1f);
         public Vector2 offset;
 
         internal override bool Contains(Vector2 point)

@@ -20,7 +20,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static float unscaledDeltaTime { get { return 1f / 60f; } }
-        public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
 
         public static float timeScale
@@ -35,7 +34,6 @@ namespace UnityEngine
             frameDelta = unscaledDeltaTime * scale;
             deltaTime = frameDelta;
             time += frameDelta;
-            realtimeSinceStartup += unscaledDeltaTime;
         }
 
         internal static void BeginFixed()
@@ -123,32 +121,11 @@ namespace UnityEngine
             return s != null && int.TryParse(s, out v) ? v : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            float v;
-            string s = Get(key);
-            return s != null && float.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "") { return Get(key) ?? defaultValue; }
 
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
 
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
-
-        public static bool HasKey(string key) { return Get(key) != null; }
-
-        public static void DeleteKey(string key)
-        {
-            lock (gate) { Values.Remove(key); Save(); }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (gate) { Values.Clear(); Save(); }
-        }
 
         public static void Save()
         {
