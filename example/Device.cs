@@ -53,12 +53,13 @@ public static class Device
         else if (!Locate(name, out p))
             return false;
         const int steps = 10;
-        Vector2 step = new Vector2(dx, dy) / steps;
+        Vector2 start = p;
         Frame(new Touch { fingerId = 0, position = p, phase = TouchPhase.Began });
-        for (int i = 0; i < steps; i++)
+        for (int i = 1; i <= steps; i++)
         {
-            p += step;
-            Frame(new Touch { fingerId = 0, position = p, deltaPosition = step, phase = TouchPhase.Moved });
+            Vector2 next = start + new Vector2(dx, dy) * i / steps;
+            Frame(new Touch { fingerId = 0, position = next, deltaPosition = next - p, phase = TouchPhase.Moved });
+            p = next;
         }
         Frame(new Touch { fingerId = 0, position = p, phase = TouchPhase.Ended });
         return true;

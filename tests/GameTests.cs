@@ -212,10 +212,10 @@ public class GameTests
             Assert.Equal(0f, game.Get<tk2dSprite>("reloadBar").scale.x);
 
             Camera camera = game.Get<Camera>("FPSCamera");
-            Device.Drag("zoomBtn", 0f, 120f);
-            Assert.Equal("2.7x", game.Label("zoomAmtLabel"));
-            Assert.Equal(30f - 25f * 120f / 243f, camera.fieldOfView, 2);
-            Device.Drag("zoomBtn", 0f, -200f);
+            Device.Drag("zoomBtn", 0f, 243f);
+            Assert.Equal("4x", game.Label("zoomAmtLabel"));
+            Assert.Equal(5f, camera.fieldOfView, 2);
+            Device.Drag("zoomBtn", 0f, -243f);
             Assert.Equal("1x", game.Label("zoomAmtLabel"));
             Assert.Equal(60f, camera.fieldOfView);
 
