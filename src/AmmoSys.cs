@@ -49,7 +49,7 @@ public class AmmoSys : MonoBehaviour {
         
         this.totalAmmo = totalAmmo;
 
-        UpdateAmmoCount(magSize);
+        UpdateAmmoCount(gun.Clip);
     }
 
     public void AddAmmo(int amt) {
@@ -68,9 +68,7 @@ public class AmmoSys : MonoBehaviour {
         ammoCount.text = (gun.Clip + gun.AmmoIn).ToString();
         ammoCountMAX.text = "/" + (gun.AmmoPack);
         
-        // The event is raised without a null check, so it needs a subscriber before totalAmmo
-        // reaches zero or this throws.
-        if (totalAmmo <= 0)
+        if (totalAmmo <= 0 && onAmmoDepleted != null)
             onAmmoDepleted();
     }
 
@@ -97,18 +95,18 @@ public class AmmoSys : MonoBehaviour {
     }
 
     public void ReloadDisplayEnd() {
-        // Ending stops the bar loop even if progress never reached 1, and refills the shown count
-        // to magSize.
+        // Ending stops the bar loop even if progress never reached 1, and sets the shown count to
+        // the refilled magazine.
         StopCoroutine("Reloading");
         reloadBar.scale = new Vector3(0, reloadBarFullScale.y);
-        UpdateAmmoCount(magSize);
+        UpdateAmmoCount(gun.Clip);
         reloading = false;
     }
 
     private IEnumerator Reloading() {
         while (gun.GetReloadProgress() < 1) {
             // Full width is reached at progress 0.8: progress 0.4 gives half width.
-            reloadBar.scale = new Vector3(reloadBarFullScale.x * (gun.GetReloadProgress() / 0.8f), reloadBarFullScale.y, 1);
+            reloadBar.scale = new Vector3(reloadBarFullScale.x * Mathf.Min(1f, gun.GetReloadProgress() / 0.8f), reloadBarFullScale.y, 1);
             yield return null;
         }
     }

@@ -153,9 +153,7 @@ public class ButtonPresserSlider : MonoBehaviour
 			StopCoroutine("FadeToUpColor");
 			
 			StopCoroutine("Dragging");
-			// Unlike ButtonPresser2 this checks activeSelf, which is still true when a parent is
-			// inactive.
-			if(gameObject.activeSelf)
+			if(gameObject.activeInHierarchy)
 			{
 				StartCoroutine("ReleaseScale");
 				StartCoroutine("FadeToUpColor");

@@ -170,10 +170,12 @@ public class CashButton : MonoBehaviour
 				StopCoroutine("FadeToDownColor");
 				StopCoroutine("FadeToUpColor");
 				
-				// No active check here, unlike the other buttons; StartCoroutine fails if onUp
-				// deactivated this object.
-				StartCoroutine("ReleaseScale");
-				StartCoroutine("FadeToUpColor");
+				// StartCoroutine fails if onUp deactivated this object.
+				if(gameObject.activeInHierarchy)
+				{
+					StartCoroutine("ReleaseScale");
+					StartCoroutine("FadeToUpColor");
+				}
 				
 				pressing = false;
 			}

@@ -608,6 +608,7 @@ public class GameController : MonoBehaviour {
         enemyNum--;
         if (enemyNum <= 0) {
             StopCoroutine("MakeSureBeforeFail");
+            StopCoroutine("C_PlayGame");
             StartCoroutine("Win");
         }
     }   

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Reuse pools for blood and bullet objects; when no spare is left, the oldest object in use is
@@ -88,7 +89,7 @@ public class Pooling : MonoBehaviour
     }
 
     /// <summary>
-    /// Only pushes the object back to the spare stack; it stays in the used queue too.
+    /// Moves the object from the used queue back to the spare stack.
     /// </summary>
     public void Retrieve(Poolable obj)
     {
@@ -96,10 +97,12 @@ public class Pooling : MonoBehaviour
         if (obj is Bullet)
         {
             unusedBullets.Push(obj.gameObject);
+            usedBullets = new Queue<GameObject>(usedBullets.Where(go => go != obj.gameObject));
         }
         else if (obj is Blood)
         {
             unusedBloods.Push(obj.gameObject);
+            usedBloods = new Queue<GameObject>(usedBloods.Where(go => go != obj.gameObject));
         }
     }
 }

@@ -30,6 +30,8 @@ public class ReleaseEffect : MonoBehaviour
 	{
 		Color orgColor = GetComponent<tk2dSprite>().color;
 		transform.localScale = new Vector3(1f, 1f, 1f);
+		// A bounce cut off by disabling ends here.
+		inEffect = false;
 		// Remembers the sprite shown when enabled so release can restore it after the down sprite
 		// was set.
 		upSpriteName = GetComponent<tk2dSprite>().CurrentSprite.name;
@@ -75,6 +77,7 @@ public class ReleaseEffect : MonoBehaviour
 	
 	IEnumerator EffectUp()
 	{
+		inEffect = true;
 		Color orgColor = GetComponent<tk2dSprite>().color;
 		GetComponent<tk2dSprite>().color = new Color(orgColor.r, orgColor.g, orgColor.b, 1f);
 		

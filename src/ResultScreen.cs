@@ -60,9 +60,10 @@ public class ResultScreen : MonoBehaviour {
     void StartBuyCashPack(){
         selectedPurchaseItem = StoreItem.TOKEN_LOW;
 
-        // Stopping by name first keeps only one C_Buy coroutine running. The _buying check also
-        // ignores taps while a purchase is still in progress.
+        // Stopping by name first keeps only one C_Buy coroutine running; the stopped one never
+        // reaches its own reset, so _buying is cleared here.
         StopCoroutine("C_Buy");
+        _buying = false;
         StartCoroutine("C_Buy");
     }
 
@@ -115,9 +116,12 @@ public class ResultScreen : MonoBehaviour {
         if (Ads.Instance != null && Ads.Instance.ShowInterstitial (AdType.GAMEOVER)) {
 			bool waitForAdClose = true;
 			Ads.Instance.logs.Add ("Wait for ad to close...");
-			Ads.Instance.onCloseAd += delegate() {
+			Ads.CloseAd onClose = null;
+			onClose = delegate() {
 				waitForAdClose = false;
+				Ads.Instance.onCloseAd -= onClose;
 			};
+			Ads.Instance.onCloseAd += onClose;
         }
 
 		// A success moves on to the game screen and a failure goes to the shop.

@@ -151,9 +151,11 @@ public class ShopController : MonoBehaviour
                 return;
         }
 
-        // Stops any waiting buy before starting one with the new selectedPurchaseItem; since C_Buy
-        // reads the field only when it calls StartBuy, the newest selection is used.
+        // Stops any waiting buy, and clears its flag, before starting one with the new
+        // selectedPurchaseItem; since C_Buy reads the field only when it calls StartBuy, the newest
+        // selection is used.
         this.StopCoroutine("C_Buy");
+        _buying = false;
         this.StartCoroutine("C_Buy");
     }
     private void RestorePurchases()
@@ -162,8 +164,8 @@ public class ShopController : MonoBehaviour
     }
 
     /// <summary>
-    /// Only one buy runs at a time; a second start while _buying is true exits at once. It waits
-    /// for the IAP store to exist, then polls until the store reports the buy is done.
+    /// Only one buy runs at a time: StartBuyCashPack stops the running one and clears _buying first. It
+    /// waits for the IAP store to exist, then polls until the store reports the buy is done.
     /// </summary>
     private IEnumerator C_Buy()
     {

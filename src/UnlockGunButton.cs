@@ -46,7 +46,6 @@ public class UnlockGunButton : MonoBehaviour {
 	void Start () {	
 		// The inspector colours become the idle look used when funds suffice.
 		this.backColorUp_Enough = this.back.color;
-		this.backColorUp_NotEnough = this.back.color;
 		this.textColorUp_Enough = this.text.color;
 		this.priceColorUp_Enough = this.price.color;
 		
@@ -166,6 +165,10 @@ public class UnlockGunButton : MonoBehaviour {
 			
 			this.StopCoroutine("ReleaseScale");
 			this.StopCoroutine("FadeToDownColor");
+			// An onUp handler may have hidden the button, and coroutines cannot start on an inactive
+			// object.
+			if(this.gameObject.activeInHierarchy)
+				this.StartCoroutine("ReleaseScale");
 			
 			if(!this.enoughFund)
 			{

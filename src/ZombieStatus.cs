@@ -194,12 +194,13 @@ public class ZombieStatus : MonoBehaviour {
 				return;
 			}
 			
-			Debug.Log("Damage" + zombiePart.getPartHit());	
+			Debug.Log("Damage" + (zombiePart != null ? zombiePart.getPartHit() : ZOMBIE_PART.BODY));	
 			
 			GameObject fx_brain = CFX_SpawnSystem.GetNextObject(bloodPrefab, true);
 			fx_brain.transform.position = hit.point;
 			
-			ZOMBIE_PART temp = zombiePart.getPartHit();
+			// A collider without a ZombiePart counts as a body hit.
+			ZOMBIE_PART temp = zombiePart != null ? zombiePart.getPartHit() : ZOMBIE_PART.BODY;
 			switch (temp) {
 				
 				case ZOMBIE_PART.BODY:

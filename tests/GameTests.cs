@@ -320,6 +320,17 @@ public class GameTests
             Assert.True(GameController.Instance.missionAccomplished);
             Assert.Equal(3, PlayerPrefs.GetInt("misNum"));
         }
+        using (Launch game = Mission(2, 1))
+        {
+            // the last kill with one second left on the clock: the win's delay outlasts the timer
+            Device.Tap("acceptButton");
+            Assert.True(game.WaitFor(() => game.Label("timeLabel") == "00:01", 20f));
+            AimAt(Part(Zombies()[0], "head"));
+            Device.Tap("fireBtn");
+            Device.Wait(2f);
+            Assert.True(GameController.Instance.missionAccomplished);
+            Assert.Equal(3, PlayerPrefs.GetInt("misNum"));
+        }
     }
 
     [Fact]
@@ -440,6 +451,8 @@ public class GameTests
             Assert.True(animation.IsPlaying("guthit_stumble_1-30"));
             Assert.Equal(90, z.hp);
             Assert.True(body.gameObject.activeSelf);
+            z.ApplyDamage(10, Vector3.zero, null, new RaycastHit()); // a collider with no part is hit as the body
+            Assert.Equal(80, z.hp);
             z.ApplyDamage(10, Vector3.zero, leftArm, new RaycastHit());
             Assert.True(animation.IsPlaying("leftside_hit_1-24"));
             Assert.False(leftArm.gameObject.activeSelf);
@@ -455,7 +468,7 @@ public class GameTests
             z.ApplyDamage(10, Vector3.zero, rightArm, new RaycastHit());
             Device.Frames(2);
             Assert.Equal(0f, z.Speed);
-            Assert.Equal(60, z.hp);
+            Assert.Equal(50, z.hp);
 
             z.ApplyDamage(10, Vector3.zero, head, new RaycastHit());
             Assert.True(z.hp <= 0);

@@ -25,6 +25,8 @@ public class RuleTests
 
             // Joined as GameController joins them: the gun first, then the ammo, then the handler.
             gun.Initialise(2f, 3, 45f);
+            ammoSys.Initialise(gun, 0); // no rounds at all, and no handler yet
+            Assert.False(ammoSys.HasAmmoLeft());
             ammoSys.Initialise(gun, 6);
             int depleted = 0;
             ammoSys.onAmmoDepleted += () => depleted++;
@@ -58,6 +60,7 @@ public class RuleTests
                 gun.Shoot();
             Assert.Equal("0+0 0/0 left 0", counts());
             Assert.Equal(1, depleted);
+            Assert.False(ammoSys.HasAmmoLeft()); // the short reload allowed two shots, not a magazine
         }
     }
 

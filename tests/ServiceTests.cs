@@ -128,6 +128,13 @@ public class ServiceTests
                 Device.Wait(0.2f);
             }
             Assert.Equal(6, Count(game.Output, "You have cancelled your purchase!"));
+            SocialGlobalVar.isIAPStoreInstantiated = false; // a second pack while the first waits for the store
+            Device.Tap("cashPACK1");
+            Device.Tap("cashPACK3");
+            SocialGlobalVar.isIAPStoreInstantiated = true;
+            Device.Wait(0.2f);
+            Device.Tap("cashPACK1");
+            Assert.Equal(8, Count(game.Output, "You have cancelled your purchase!"));
             Assert.DoesNotContain("You have purchased", game.Output);
             Assert.Contains("MoneyLabel: $0", Device.Show());
             Assert.True(Showing("cashPACK2") && Showing("cashPACK3"));

@@ -132,6 +132,8 @@ public class ShopTests
             Taps(button);
             Assert.Equal(0, PlayerPrefs.GetInt(key));
             AssertCashTab(tokens);
+            Assert.Equal(new Color(100f / 255f, 0f, 0f), game.Get<tk2dSprite>(button).color);
+            Assert.Equal(Vector3.one, Device.Find(button).transform.localScale);
         }
     }
 

@@ -172,6 +172,7 @@ namespace Soomla.Store.Example
             photoURL = "error";
 
             UploadPhoto(t);
+            Destroy(t);
 
             while(!uploadPhotoFail && !uploadPhotoComplete){
                 yield return null;
@@ -189,7 +190,7 @@ namespace Soomla.Store.Example
             }
 
             postingToFB = true;
-            SPFacebook.instance.PostWithAuthCheck("", SocialGlobalVar.GooglePlayURL, SocialGlobalVar.FBPostTitle, SocialGlobalVar.FBPostCaption, "I got " + SocialGlobalVar.currScore + "! Can you beat my score? ...... " + SocialGlobalVar.FBPostDescription, photoURL, "", "", "");
+            SPFacebook.instance.PostWithAuthCheck("", SocialGlobalVar.GooglePlayURL, SocialGlobalVar.FBPostTitle, SocialGlobalVar.FBPostCaption, "I got " + SocialGlobalVar.currScore + "! Can you beat my score? ...... " + SocialGlobalVar.FBPostDescription, uploadPhotoFail ? "" : photoURL, "", "", "");
             _logs.Add("FB POSTING...");
         }
 
