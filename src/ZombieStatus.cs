@@ -194,13 +194,13 @@ public class ZombieStatus : MonoBehaviour {
 				return;
 			}
 			
-			Debug.Log("Damage" + (zombiePart != null ? zombiePart.getPartHit() : ZOMBIE_PART.BODY));	
+			// A collider without a ZombiePart counts as a body hit.
+			ZOMBIE_PART temp = zombiePart != null ? zombiePart.getPartHit() : ZOMBIE_PART.BODY;
+			Debug.Log("Damage" + temp);	
 			
 			GameObject fx_brain = CFX_SpawnSystem.GetNextObject(bloodPrefab, true);
 			fx_brain.transform.position = hit.point;
 			
-			// A collider without a ZombiePart counts as a body hit.
-			ZOMBIE_PART temp = zombiePart != null ? zombiePart.getPartHit() : ZOMBIE_PART.BODY;
 			switch (temp) {
 				
 				case ZOMBIE_PART.BODY:
