@@ -52,9 +52,9 @@ public class AnonymousLogin : MonoBehaviour
         // back to offline mode.
         if (!_loggedIn && forceLogin && !forceLoginAttempted)
         {
-            _loginManager.ParseLogin();
             forceLogin = false;
             forceLoginAttempted = true;
+            _loginManager.ParseLogin();
         }
 
         if(_loginManager != null) {
