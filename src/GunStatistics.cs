@@ -178,8 +178,8 @@ public class GunStatistics : MonoBehaviour
         if (numUpgrades == numUpgradesPossible)
             return max;
 
-        float range = ((max - defaultVal)/(float)numUpgradesPossible);
-        float add = range*numUpgrades;
+        float valuePerUpgrade = ((max - defaultVal)/(float)numUpgradesPossible);
+        float add = valuePerUpgrade*numUpgrades;
 
         // Truncates toward zero: 40 to 100 over five steps with one upgrade gives 52.
         return (int)(defaultVal + add);

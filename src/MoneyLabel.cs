@@ -7,7 +7,6 @@ public class MoneyLabel : MonoBehaviour
 	void FixedUpdate()
 	{
 		// Re-read every physics step so the label follows the token balance.
-		int tokens = SocialGlobalVar.tokens;
-		text.text = "$" + tokens;
+		text.text = "$" + SocialGlobalVar.tokens;
 	}
 }

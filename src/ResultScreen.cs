@@ -42,8 +42,8 @@ public class ResultScreen : MonoBehaviour {
 
     void OnPromptToBuy(){
         // Costs are held in cents and divided by 100 for display, so 99 is shown as $0.99.
-        MobileNativeDialog dialoTest = new MobileNativeDialog("Purchase", "Buy " + (GlobalVar.aimControls? SocialGlobalVar.buyCoinsRewarda: SocialGlobalVar.buyCoinsRewardn) + " coins for only $" + ((GlobalVar.aimControls? SocialGlobalVar.buyCoinsRealCosta: SocialGlobalVar.buyCoinsRealCostn) / 100f) + "? The coins can be used for unlocking new weapons, upgrading existing weapons and to purchase items. More options are available in the store.");
-        dialoTest.OnComplete += OnPromptClose;
+        MobileNativeDialog dialog = new MobileNativeDialog("Purchase", "Buy " + (GlobalVar.aimControls? SocialGlobalVar.buyCoinsRewarda: SocialGlobalVar.buyCoinsRewardn) + " coins for only $" + ((GlobalVar.aimControls? SocialGlobalVar.buyCoinsRealCosta: SocialGlobalVar.buyCoinsRealCostn) / 100f) + "? The coins can be used for unlocking new weapons, upgrading existing weapons and to purchase items. More options are available in the store.");
+        dialog.OnComplete += OnPromptClose;
     }
 
     void OnPromptClose(MNDialogResult result) {

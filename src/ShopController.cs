@@ -46,8 +46,7 @@ public class ShopController : MonoBehaviour
         // here is hooked up on that path.
         if (PlayerDetails.Instance.GetMissionNum() > 1)
         {
-            int itemtoUse = PlayerDetails.Instance.GetEquippedItem();
-            this.OnStartGame(itemtoUse);
+            this.OnStartGame(PlayerDetails.Instance.GetEquippedItem());
 
             Application.LoadLevel("game");
             
@@ -191,9 +190,7 @@ public class ShopController : MonoBehaviour
 
     private void OnStartGame()
     {
-        int id = selectedGunButton.ID;
-
-        this.OnStartGame(id);
+        this.OnStartGame(selectedGunButton.ID);
     }
 
     private void OnStartGame(int id)
@@ -279,9 +276,9 @@ public class ShopController : MonoBehaviour
         // The equipped item id is used as an index into gunButtons, so it must stay within
         // 0..gunButtons.Length-1. Press then Release runs the normal select path, which sets
         // selectedGunButton; OnStartGame, upgrade and unlock all read it and expect it to be set.
-        int p_id = PlayerDetails.Instance.GetEquippedItem();
-        gunButtons[p_id].Press();
-        gunButtons[p_id].Release(false);
+        int equippedGunId = PlayerDetails.Instance.GetEquippedItem();
+        gunButtons[equippedGunId].Press();
+        gunButtons[equippedGunId].Release(false);
     }
 
     public void UpdateAllPriceButtonStatus()
@@ -390,8 +387,8 @@ public class ShopController : MonoBehaviour
         // Same enum-to-index mapping as UpdateStatsBar; this path animates only the changed bar.
         int index = (int)type;
 
-        int value = GunStatistics.Instance.GetCurrentValue(selectedGunButton.ID, (GUN_STATS_TYPE)index);
-        int max = GunStatistics.Instance.GetMAX(selectedGunButton.ID, (GUN_STATS_TYPE)index);
+        int value = GunStatistics.Instance.GetCurrentValue(selectedGunButton.ID, type);
+        int max = GunStatistics.Instance.GetMAX(selectedGunButton.ID, type);
 
         gunStatsBars[index].Transit(value, max, true);
     }

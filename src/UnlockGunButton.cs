@@ -74,8 +74,8 @@ public class UnlockGunButton : MonoBehaviour {
 	/// 0 is selected, or the gun is already unlocked.
 	/// </summary>
 	public void UpdateStatus () {
-		GunButton gb = ShopController.Instance.GetSelectedGun();
-		if(gb == null)
+		GunButton gunSelected = ShopController.Instance.GetSelectedGun();
+		if(gunSelected == null)
 		{
 			// hide
 			this.gameObject.SetActive(false);
@@ -83,7 +83,7 @@ public class UnlockGunButton : MonoBehaviour {
 		}
 		else
 		{
-			int id = gb.ID;
+			int id = gunSelected.ID;
 			if(id==0)
 			{
 				// hide
@@ -192,7 +192,7 @@ public class UnlockGunButton : MonoBehaviour {
 			yield return null;
 			t = t + Time.deltaTime;
 		}
-		// Snaps to the exact size, since the last frame can stop short of t = 1.
+		// Snaps to the exact size, since the last frame can stop short of the full duration.
 		this.transform.localScale = new Vector3(this.orgScale, this.orgScale, 1);
 	}
 	

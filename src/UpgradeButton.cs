@@ -64,7 +64,7 @@ public class UpgradeButton : MonoBehaviour
 		int gunID = gunSelected.ID;
 
 		// Player's tokens, compared against the upgrade cost below.
-		int cost = SocialGlobalVar.tokens;
+		int playerTokens = SocialGlobalVar.tokens;
 		int numUpgrades = PlayerDetails.Instance.GetNumUpgrades (gunID, statsType);
 
 		// At or past the maximum upgrade count the button is hidden.
@@ -87,7 +87,7 @@ public class UpgradeButton : MonoBehaviour
 
 
 		// Equal cost counts as affordable.
-		if (upgradeCost <= cost) {
+		if (upgradeCost <= playerTokens) {
 			enoughFund = true;
 
 			backColorUp = backColorUp_Enough;
