@@ -47,8 +47,8 @@ public class ButtonPresserSlider : MonoBehaviour
 	/// </summary>
 	private int fingerID;
 	private bool fingerIDSet;
-	private Vector2 prevMousePosInWorld;
-	private Vector2 mousePosInWorld;
+	private Vector2 prevTouchPos;
+	private Vector2 touchPos;
 	
 	[SerializeField]
 	private tk2dCamera uiCamera;
@@ -176,8 +176,8 @@ public class ButtonPresserSlider : MonoBehaviour
 			this.fingerID = fingerID;
 			fingerIDSet = true;
 			// Both positions start equal so the first frame moves the handle by zero.
-			mousePosInWorld = GetTouchPos();
-			prevMousePosInWorld = mousePosInWorld;
+			touchPos = GetTouchPos();
+			prevTouchPos = touchPos;
 		}
 	}
 	
@@ -204,11 +204,11 @@ public class ButtonPresserSlider : MonoBehaviour
 		{
 			if(fingerIDSet)
 			{
-				mousePosInWorld = GetTouchPos();
+				touchPos = GetTouchPos();
 				
 				// Screen pixel differences are added straight to localPosition, so drag speed
 				// depends on the parent scale.
-				float yDiff = mousePosInWorld.y - prevMousePosInWorld.y;
+				float yDiff = touchPos.y - prevTouchPos.y;
 				transform.localPosition += new Vector3(0, yDiff, 0);
 				
 				if(transform.localPosition.y > top)
@@ -227,7 +227,7 @@ public class ButtonPresserSlider : MonoBehaviour
 					onValueChanged((transform.localPosition.y - bottom) / (top - bottom));
 				}
 				
-				prevMousePosInWorld = mousePosInWorld;
+				prevTouchPos = touchPos;
 			}
 			
 			yield return null;

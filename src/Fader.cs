@@ -44,7 +44,7 @@ public class Fader : MonoBehaviour
         StartCoroutine(FadeOut());
     }
 
-    public void TransitTo(string appName)
+    public void TransitTo(string levelName)
     {
         // Guards against several scene changes from repeated calls.
         if (!goingElsewhere)
@@ -54,7 +54,7 @@ public class Fader : MonoBehaviour
             // Time scale is forced to 1 here too; the fade waits on fixed updates, which stop when
             // time is paused.
             Time.timeScale = 1;
-            StartCoroutine(FadeIn(appName));
+            StartCoroutine(FadeIn(levelName));
         }
     }
     
@@ -63,37 +63,37 @@ public class Fader : MonoBehaviour
         StartCoroutine(FadeIn(string.Empty));
     }
 
-    private IEnumerator FadeIn(string appName)
+    private IEnumerator FadeIn(string levelName)
     {
         sprite.gameObject.SetActive(true);
 
-        float f = 0.0f;
+        float alpha = 0.0f;
 
         // Steps of 0.05 per fixed update take about 20 fixed steps.
-        while (f < 1f)
+        while (alpha < 1f)
         {
-            sprite.color = new Color(0, 0, 0, f);
+            sprite.color = new Color(0, 0, 0, alpha);
             yield return new WaitForFixedUpdate();
-            f += 0.05f;
+            alpha += 0.05f;
         }
 
         sprite.color = new Color(0, 0, 0, 1);
 
         if (goingElsewhere)
-            Application.LoadLevel(appName);
+            Application.LoadLevel(levelName);
     }
 
     private IEnumerator FadeOut()
     {
         sprite.gameObject.SetActive(true);
 
-        float f = 1f;
+        float alpha = 1f;
 
-        while (f > 0f)
+        while (alpha > 0f)
         {
-            sprite.color = new Color(0, 0, 0, f);
+            sprite.color = new Color(0, 0, 0, alpha);
             yield return new WaitForFixedUpdate();
-            f -= 0.05f;
+            alpha -= 0.05f;
         }
 
         sprite.color = new Color(0, 0, 0, 0);

@@ -9,7 +9,7 @@ public class FullScreenFX : MonoBehaviour
     [SerializeField]
     Texture bloodTexture;
 
-    float t;
+    float fadeStartTime;
     [SerializeField] Color startColor = new Color(1.0f, 0.0f, 0.0f, 1.0f);
     [SerializeField] Color endColor = new Color(1.0f, 0.0f, 0.0f, 0.0f);
     Color currentColor;
@@ -38,7 +38,7 @@ public class FullScreenFX : MonoBehaviour
             screenHeight += Random.Range(0, screenHeight / 10.0f);
         }
 
-        t = Time.time;
+        fadeStartTime = Time.time;
         currentColor = startColor;
         if (fadeFromStart)
         {
@@ -55,7 +55,7 @@ public class FullScreenFX : MonoBehaviour
 
     public void StartFading()
     {
-        t = Time.time;
+        fadeStartTime = Time.time;
         fadeFromStart = true;
 
         // The extra second lets the lerp reach endColor before the object goes away.
@@ -66,7 +66,7 @@ public class FullScreenFX : MonoBehaviour
     {
         if (fadeFromStart)
         {
-            currentColor = Color.Lerp(startColor, endColor, ((Time.time - t)) / duration);
+            currentColor = Color.Lerp(startColor, endColor, (Time.time - fadeStartTime) / duration);
         }
     }
 }

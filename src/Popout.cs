@@ -78,15 +78,12 @@ public class Popout : MonoBehaviour
 
         for (int i = 0; i < texts.Length; i++)
         {
-            Color originalColor = textsColor[i];
-
-            texts[i].color = originalColor;
+            texts[i].color = textsColor[i];
         }
         
         for (int i = 0; i < sprites.Length; i++)
         {
-            Color originalColor = spritesColor[i];
-            sprites[i].color = originalColor;
+            sprites[i].color = spritesColor[i];
         }
 
     }

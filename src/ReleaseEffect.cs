@@ -28,7 +28,6 @@ public class ReleaseEffect : MonoBehaviour
 
 	void OnEnable()
 	{
-		Color orgColor = GetComponent<tk2dSprite>().color;
 		transform.localScale = new Vector3(1f, 1f, 1f);
 		// A bounce cut off by disabling ends here.
 		inEffect = false;

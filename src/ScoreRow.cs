@@ -14,8 +14,7 @@ public class ScoreRow : MonoBehaviour {
     tk2dTextMesh score;
 
     public void SetRow(int rank, string name, int score){
-        // This assigns Component.name, which also renames the GameObject.
-        this.name = name;
+        this.playerName = name;
         this.scoreAmt = score;
         this.rank = rank;
         dirty = true;
@@ -25,7 +24,7 @@ public class ScoreRow : MonoBehaviour {
     /// Leaves scoreAmt as it was, so the row keeps showing the previous score.
     /// </summary>
     public void SetRow(int rank, string name){
-        this.name = name;
+        this.playerName = name;
         this.rank = rank;
         dirty = true;
     }
@@ -54,7 +53,7 @@ public class ScoreRow : MonoBehaviour {
             }
 
             ID.text = rank + "";
-            scoreName.text = name;
+            scoreName.text = playerName;
             score.text = "" + scoreAmt;
 
             dirty = false;
@@ -79,7 +78,7 @@ public class ScoreRow : MonoBehaviour {
 
     bool dirty = false;
 
-    string name;
+    string playerName;
     int rank;
     int scoreAmt;
     bool highlight;
