@@ -200,7 +200,7 @@ public class Ads : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows a rewarded video, retrying on other randomly picked networks on failure, and grants
+    /// Shows a rewarded video, retrying on a new random pick of network on failure, and grants
     /// currency once the ad has been displayed.
     /// </summary>
     private IEnumerator C_ShowRewardedVideo()
@@ -212,8 +212,8 @@ public class Ads : MonoBehaviour
 
         bool isTimeout = false;
         // Ten retries after the first attempt, so up to eleven show attempts in total.
-        int displayChance = 10;
-        float timeout = 0;
+        int retriesLeft = 10;
+        float waitedSeconds = 0;
 
         ShowRewardedVideoNow();
         MNP.ShowPreloader( "Please Wait", "Loading...");
@@ -224,8 +224,8 @@ public class Ads : MonoBehaviour
             // with no display ends the loop.
             while (!failAd && !showingAd)
             {
-                timeout += Time.deltaTime;
-                if (timeout > 8)
+                waitedSeconds += Time.deltaTime;
+                if (waitedSeconds > 8)
                 {
                     logs.Add("Timeout");
                     new MobileNativeMessage("Sorry!", "No Ad Found!");
@@ -259,7 +259,7 @@ public class Ads : MonoBehaviour
             }
             else if (failAd)
             {
-                if (displayChance == 0)
+                if (retriesLeft == 0)
                 {
                     logs.Add("Failed too many times!");
                     new MobileNativeMessage("Sorry!", "No Ad Found!");
@@ -269,8 +269,8 @@ public class Ads : MonoBehaviour
                 else
                 {
                     failAd = false;
-                    displayChance--;
-                    logs.Add("fail to display, chances left : " + displayChance);
+                    retriesLeft--;
+                    logs.Add("fail to display, chances left : " + retriesLeft);
                     ShowRewardedVideoNow();
                 }
             }
@@ -278,8 +278,6 @@ public class Ads : MonoBehaviour
 
         // The preloader may already be hidden by a display callback; hiding it here covers the
         // timeout and failure paths.
-        MNP.HidePreloader();
-
         MNP.HidePreloader();
 
         // The one-second pause keeps isShowingInterstitial set, blocking a new ad that a close
@@ -426,8 +424,8 @@ public class Ads : MonoBehaviour
 
         bool isTimeout = false;
         // Five retries after the first attempt, with a 5-second limit across all of them.
-        int displayChance = 5;
-        float timeout = 0;
+        int retriesLeft = 5;
+        float waitedSeconds = 0;
 
         MNP.ShowPreloader( "Please Wait", "Loading...");
 
@@ -435,8 +433,8 @@ public class Ads : MonoBehaviour
         {
             while (!failAd && !showingAd)
             {
-                timeout += Time.deltaTime;
-                if (timeout > 5)
+                waitedSeconds += Time.deltaTime;
+                if (waitedSeconds > 5)
                 {
                     logs.Add("Timeout");
                     isTimeout = true;
@@ -460,15 +458,15 @@ public class Ads : MonoBehaviour
             }
             else if (failAd)
             {
-                if (displayChance == 0)
+                if (retriesLeft == 0)
                 {
                     logs.Add("Failed too many times!");
                     OnCloseAd();
                     break;
                 } else {
                     failAd = false;
-                    displayChance--;
-                    logs.Add("fail to display, chances left : " + displayChance);
+                    retriesLeft--;
+                    logs.Add("fail to display, chances left : " + retriesLeft);
                     // Each retry picks a new random platform, which may repeat the one that just
                     // failed.
                     CacheRandomInterstitial(cachedAdType);
@@ -476,8 +474,6 @@ public class Ads : MonoBehaviour
                 }
             }
         }
-
-        MNP.HidePreloader();
 
         MNP.HidePreloader();
 
@@ -505,8 +501,7 @@ public class Ads : MonoBehaviour
             return false;
         }
 
-        DateTime now = DateTime.Now;
-        double dif = (now - lastAdShowTime).TotalSeconds;
+        double secondsSinceLastAd = (DateTime.Now - lastAdShowTime).TotalSeconds;
 
         if (isShowingInterstitial)
         {
@@ -536,7 +531,7 @@ public class Ads : MonoBehaviour
                 return false;
             }
         }
-        else if (dif > SocialGlobalVar.SecBetweenAds || adType == AdType.MENU)
+        else if (secondsSinceLastAd > SocialGlobalVar.SecBetweenAds || adType == AdType.MENU)
         {
             if (adType != AdType.MENU)
             {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Threading.Tasks;
 
 /// <summary>
 /// Signs in with a locally generated guest account, registering it with Parse on first use; results
@@ -53,7 +52,7 @@ public class AnonymousLoginManager
             UnityEngine.Debug.Log("SIGNING IN WITH "+ name);
             // The continuation runs on a task thread; handlers of onLogIn and onLoginDisrupted
             // must not assume the main thread, and an event with no subscriber would throw.
-            Task loginTask = Parse.ParseUser.LogInAsync(name, pass).ContinueWith(t => 
+            Parse.ParseUser.LogInAsync(name, pass).ContinueWith(t => 
             {
                 if(t.IsCanceled) 
                 {
@@ -99,7 +98,7 @@ public class AnonymousLoginManager
         user ["Name"] = "Guest" + UnityEngine.Random.Range(100, 999);
         user ["Score"] = 0;
 
-        Task registerTask = user.SignUpAsync().ContinueWith(t => {
+        user.SignUpAsync().ContinueWith(t => {
             if(t.IsCanceled) 
             {
                 _logs.Add("cancelled");

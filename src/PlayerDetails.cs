@@ -12,8 +12,7 @@ public class PlayerDetails : MonoBehaviour
 			if (!GlobalVar.isPlayerDetailsInstantiated) {
 				// The flag lives in GlobalVar so a scene reload does not spawn a second copy.
 				GlobalVar.isPlayerDetailsInstantiated = true; 
-				PlayerDetails player = new GameObject("GLOBAL_PlayerDetails").AddComponent<PlayerDetails>();
-				return player;
+				return new GameObject("GLOBAL_PlayerDetails").AddComponent<PlayerDetails>();
 			}
 			else {
 				return instance;

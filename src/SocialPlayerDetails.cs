@@ -18,8 +18,7 @@ public class SocialPlayerDetails : MonoBehaviour {
             if(SocialGlobalVar.isSocialPlayerDetailsInstantiated == false){
                 SocialGlobalVar.isSocialPlayerDetailsInstantiated = true;
 
-                SocialPlayerDetails go = new GameObject(){ name = "GLOBAL_SocialPlayerDetails"}.AddComponent<SocialPlayerDetails>();
-                return go;
+                return new GameObject(){ name = "GLOBAL_SocialPlayerDetails"}.AddComponent<SocialPlayerDetails>();
             }
 
             return instance;
@@ -71,9 +70,7 @@ public class SocialPlayerDetails : MonoBehaviour {
     }
 
     public string GetUsername(){
-        string username = PlayerPrefs.GetString("Username", string.Empty);
-
-        return username;
+        return PlayerPrefs.GetString("Username", string.Empty);
     }
 
     public string GetPassword(){

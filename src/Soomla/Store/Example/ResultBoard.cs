@@ -163,16 +163,16 @@ namespace Soomla.Store.Example
 
             yield return new WaitForEndOfFrame();
 
-            Texture2D t = new Texture2D(width,height, TextureFormat.RGB24, true);
-            t.ReadPixels(new Rect(0,0,width,height),0,0);
-            t.Apply();
+            Texture2D screenshot = new Texture2D(width,height, TextureFormat.RGB24, true);
+            screenshot.ReadPixels(new Rect(0,0,width,height),0,0);
+            screenshot.Apply();
 
             uploadPhotoComplete = false;
             uploadPhotoFail = false;
             photoURL = "error";
 
-            UploadPhoto(t);
-            Destroy(t);
+            UploadPhoto(screenshot);
+            Destroy(screenshot);
 
             while(!uploadPhotoFail && !uploadPhotoComplete){
                 yield return null;
@@ -199,10 +199,9 @@ namespace Soomla.Store.Example
 
             // Convert byte array
             byte[] imageByteArray = _photoTexture.EncodeToPNG();
-            string t = "Score";
 
             // Pack this array as parse file type "Score.png"
-            ParseFile image = new ParseFile(t + ".png", imageByteArray);
+            ParseFile image = new ParseFile("Score.png", imageByteArray);
 
             bool breakTask = false;
 
@@ -249,11 +248,11 @@ namespace Soomla.Store.Example
             if(postingToFB == true){
                 if (result.Error == null)
                 {
-                    MobileNativeMessage msg = new MobileNativeMessage("Facebook Share", "Completed!");
+                    new MobileNativeMessage("Facebook Share", "Completed!");
                 }
                 else
                 {
-                    MobileNativeMessage msg = new MobileNativeMessage("Facebook Share", "Failed to share your score on Facebook.");
+                    new MobileNativeMessage("Facebook Share", "Failed to share your score on Facebook.");
                 }
 
                 SocialGlobalVar.blockNextAd = false;
