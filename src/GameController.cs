@@ -108,13 +108,13 @@ public class GameController : MonoBehaviour {
         {
             // Placements are bucketed by rounded depthDifficulty; SpawnEnemy removes used entries
             // so no spot is used twice in a mission.
-            int x = Mathf.RoundToInt(e.GetComponent<EnemyPlacement>().depthDifficulty);
+            int depth = Mathf.RoundToInt(e.GetComponent<EnemyPlacement>().depthDifficulty);
 
-            if (!enemyPositions.ContainsKey(x))
+            if (!enemyPositions.ContainsKey(depth))
             {
-                enemyPositions.Add(x, new System.Collections.Generic.List<EnemyPlacement>());
+                enemyPositions.Add(depth, new System.Collections.Generic.List<EnemyPlacement>());
             } 
-            System.Collections.Generic.List<EnemyPlacement> posList = (System.Collections.Generic.List<EnemyPlacement>)enemyPositions[x];
+            System.Collections.Generic.List<EnemyPlacement> posList = (System.Collections.Generic.List<EnemyPlacement>)enemyPositions[depth];
             posList.Add(e.GetComponent<EnemyPlacement>());
         }
     }
@@ -367,8 +367,8 @@ public class GameController : MonoBehaviour {
             SoundManager.Instance.PlaySound ("Recovery_Improvement_01", 1.0f);
             // Despite the health name, this item adds ammo.
             ammoSys.AddAmmo(ArenaSetting.Instance.item_HPToRestore);
-            GameObject g = (GameObject)Instantiate(restorePrefab);
-            g.GetComponent<FullScreenFX>().SetIntensity(0.5f);
+            GameObject restoreGO = (GameObject)Instantiate(restorePrefab);
+            restoreGO.GetComponent<FullScreenFX>().SetIntensity(0.5f);
             item_healthBtn.GetComponentInChildren<tk2dTextMesh>().text = PlayerDetails.Instance.GetItem_Health().ToString();
         }
     }
@@ -453,7 +453,7 @@ public class GameController : MonoBehaviour {
         int dmgToApply = 0;
         bool hitHead = false;
         if (hitInfo.collider != null) {
-            ZombiePart part = (ZombiePart)hitInfo.collider.GetComponent<ZombiePart>();
+            ZombiePart part = hitInfo.collider.GetComponent<ZombiePart>();
             Debug.Log("HIT SOMETHING : " + hitInfo.collider.gameObject.name);
             if (part != null) {
                 if (part.getPartHit() == ZOMBIE_PART.HEAD) {                    
@@ -502,7 +502,7 @@ public class GameController : MonoBehaviour {
             {
                 Touch t = Input.touches[i];
                 Vector3 clickWorldPosition = uiCamera.camera.ScreenToWorldPoint(t.position);
-                RaycastHit2D hitUI = Physics2D.Raycast(clickWorldPosition, Vector2.zero, 1000.0f, 1 << 5); // 32 is the UI layer
+                RaycastHit2D hitUI = Physics2D.Raycast(clickWorldPosition, Vector2.zero, 1000.0f, 1 << 5); // layer 5 is the UI layer
                 
                 // new touch
                 if (t.phase == TouchPhase.Began)
@@ -573,7 +573,7 @@ public class GameController : MonoBehaviour {
                 {
                     // Drag in UI world units is scaled by 1/0.6 and then 0.01 before aiming.
                     diffPos = (mousePosInWorld - prevMousePosInWorld) / 0.6f;
-                    // Aim in the weapon class 
+                    // Aim through the FPS controller
                     playerController.Aim(new Vector2(diffPos.x, diffPos.y) * 0.01f);
                 }
                 prevMousePosInWorld = mousePosInWorld;
@@ -590,7 +590,7 @@ public class GameController : MonoBehaviour {
     bool PressingUI()
     {
         Vector2 clickWorldPosition = uiCamera.camera.ScreenToWorldPoint(Input.mousePosition);
-        RaycastHit2D hitUI = Physics2D.Raycast(clickWorldPosition, Vector2.zero, 1000.0f, 1 << 5); // 32 is the UI layer
+        RaycastHit2D hitUI = Physics2D.Raycast(clickWorldPosition, Vector2.zero, 1000.0f, 1 << 5); // layer 5 is the UI layer
         if (hitUI.collider != null)
         {
             return true;

@@ -26,7 +26,7 @@ public class MouseLook : MonoBehaviour
 		private void Start()
 		{
 				// Frozen so physics cannot turn the body and only this script sets its rotation.
-				if ((bool)this.rigidbody)
+				if (this.rigidbody)
 				{
 						this.rigidbody.freezeRotation = true;
 				}
@@ -36,12 +36,12 @@ public class MouseLook : MonoBehaviour
 		{
 				if (this.axes == MouseLook.RotationAxes.MouseXAndY)
 				{
-						float num = this.transform.localEulerAngles.y + Input.GetAxis("Mouse X") * this.sensitivityX;
+						float rotationX = this.transform.localEulerAngles.y + Input.GetAxis("Mouse X") * this.sensitivityX;
 						this.rotationY += Input.GetAxis("Mouse Y") * this.sensitivityY;
 						this.rotationY = Mathf.Clamp(this.rotationY, this.minimumY, this.maximumY);
 						// Negated because a positive X rotation tilts down, while moving the mouse
 						// up should look up.
-						this.transform.localEulerAngles = new Vector3(-this.rotationY, num, 0f);
+						this.transform.localEulerAngles = new Vector3(-this.rotationY, rotationX, 0f);
 				}
 				else
 				{

@@ -83,9 +83,7 @@ public class Pooling : MonoBehaviour
         bulletGO.transform.position = pos;
         bulletGO.SetActive(true);
 
-        Bullet b = bulletGO.GetComponent<Bullet>();
-        
-        return b;
+        return bulletGO.GetComponent<Bullet>();
     }
 
     /// <summary>

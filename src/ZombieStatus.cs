@@ -195,13 +195,13 @@ public class ZombieStatus : MonoBehaviour {
 			}
 			
 			// A collider without a ZombiePart counts as a body hit.
-			ZOMBIE_PART temp = zombiePart != null ? zombiePart.getPartHit() : ZOMBIE_PART.BODY;
-			Debug.Log("Damage" + temp);	
+			ZOMBIE_PART partHit = zombiePart != null ? zombiePart.getPartHit() : ZOMBIE_PART.BODY;
+			Debug.Log("Damage" + partHit);	
 			
-			GameObject fx_brain = CFX_SpawnSystem.GetNextObject(bloodPrefab, true);
-			fx_brain.transform.position = hit.point;
+			GameObject bloodFX = CFX_SpawnSystem.GetNextObject(bloodPrefab, true);
+			bloodFX.transform.position = hit.point;
 			
-			switch (temp) {
+			switch (partHit) {
 				
 				case ZOMBIE_PART.BODY:
 					hitAnimation = "guthit_stumble_1-30";
@@ -209,24 +209,24 @@ public class ZombieStatus : MonoBehaviour {
 				case ZOMBIE_PART.L_ARM:
 					hitAnimation = "leftside_hit_1-24";
 					zombiePart.HideBodyPart();
-					limbsIntact.Remove(temp);
+					limbsIntact.Remove(partHit);
 					break;
 				case ZOMBIE_PART.R_ARM:
 					hitAnimation = "rightside_hit_1-24";
 					zombiePart.HideBodyPart();
-					limbsIntact.Remove(temp);
+					limbsIntact.Remove(partHit);
 					break;
 				case ZOMBIE_PART.L_LEG:
 				// Either leg plays the same fall; the crawl switch happens in PlayHitAnimation.
 				case ZOMBIE_PART.R_LEG:
 					hitAnimation = "standing_to_leg_blownoff_fall_to_crawl_1-24";
 					zombiePart.HideBodyPart();
-					limbsIntact.Remove(temp);
+					limbsIntact.Remove(partHit);
 					break;
 				case ZOMBIE_PART.HEAD:
 					hitAnimation = "headhit_stumble_1-24";
 					zombiePart.HideBodyPart();
-					limbsIntact.Remove(temp);
+					limbsIntact.Remove(partHit);
 					// A headshot always takes hp to zero or below.
 					damage = 999999;
 					GameController.Instance.ShowHeadShot();
